@@ -11,13 +11,14 @@ namespace Paratext.Data.StudyBible
 		{
 		}
 
-		/// <summary>The base text of the book (or chapter) with the additions applied.</summary>
+		/// <summary>The base text of the book (or chapter) with the additions applied; one whose verse is missing is left out.</summary>
 		public override string GetText(VerseRef vref, bool chapterOnly, bool includeAll)
 		{
 			var modifier = new UsfmModifier(this, StudyBibleOperations.GetSelectedAdditions(a => a.Attachment.BookNum == vref.BookNum, false))
 			{
 				AddSidebar = true
 			};
+			modifier.Failure += (UsfmModify modify, VerseTokens tokens, string errorString, ref bool handled, ref bool success) => handled = true;
 			return modifier.Apply(Settings.TranslationInfo.BaseScrText.GetText(vref, chapterOnly, includeAll), vref.BookNum, chapterOnly);
 		}
 	}
