@@ -99,9 +99,11 @@ namespace Paratext.Data
 			return stylesheet;
 		}
 
-		/// <summary>Saves the settings to Settings.ini.</summary>
+		/// <summary>Saves the settings to Settings.ini, and those of the project whose settings apply.</summary>
 		public void Save()
 		{
+			if (SettingsScrText != this)
+				SettingsScrText.Save();
 			Settings.Ini.Save(Path.Combine(Folder, "Settings.ini"));
 		}
 	}
