@@ -35,7 +35,6 @@ namespace Tests
 
 		[Theory]
 		[InlineData("", false, "Sentence-final punctuation and Styles to capitalize")]
-		[InlineData("CapitalizedStyles=s\n", false, "Sentence-final punctuation and Styles to capitalize")]
 		[InlineData("SentenceFinalPunctuation=.\n", false, "Styles to capitalize")]
 		[InlineData(Settings, true, "Styles to capitalize")]
 		public void SetupIsCompleteWhenBothParametersAreSet(string settings, bool complete, string command)

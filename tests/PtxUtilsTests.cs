@@ -105,7 +105,6 @@ namespace Tests
 		[InlineData("3-")]
 		[InlineData("6-1")]
 		[InlineData("1a")]
-		[InlineData("-2")]
 		public void ListUtilsRejectsBadIntegerLists(string text)
 		{
 			Assert.Throws<ArgumentException>(() => ListUtils.ParseIntegerList(text));

@@ -16,6 +16,7 @@ namespace Paratext.Data
 			Add(ScrStyleType.scrParagraphStyle, ScrTextType.scrOther, "id h toc1 toc2 toc3 ide rem ip is is1 io io1 c esb esbe");
 			Add(ScrStyleType.scrNoteStyle, ScrTextType.scrNoteText, "f fe x");
 			Add(ScrStyleType.scrCharacterStyle, ScrTextType.scrNoteText, "fr ft fq fqa fk fv xo xt xk xq");
+			Add(ScrStyleType.scrCharacterStyle, ScrTextType.scrVerseText, "v nd wj bk qs qt tl sc it bd bdit em k w add pn sls");
 		}
 
 		private void Add(ScrStyleType styleType, ScrTextType textType, string markers)
@@ -27,9 +28,7 @@ namespace Paratext.Data
 		/// <summary>The style of the marker (without backslash).</summary>
 		public ScrTag GetTag(string marker)
 		{
-			if (!tags.TryGetValue(marker, out ScrTag tag))
-				tags[marker] = tag = new ScrTag(marker, ScrStyleType.scrCharacterStyle, ScrTextType.scrVerseText);
-			return tag;
+			return tags.TryGetValue(marker, out ScrTag tag) ? tag : new ScrTag(marker, ScrStyleType.scrCharacterStyle, ScrTextType.scrVerseText);
 		}
 	}
 }
