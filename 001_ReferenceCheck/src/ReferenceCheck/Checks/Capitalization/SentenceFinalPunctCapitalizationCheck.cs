@@ -13,8 +13,7 @@ namespace Paratext.Checks.Checks
 	/// </summary>
 	public class SentenceFinalPunctCapitalizationCheck : ScriptureCheckBase
 	{
-		/// <summary>The parameter holding the sentence-final punctuation characters.</summary>
-		public const string SentenceFinalPunctuationParameterName = "SentenceFinalPunctuation";
+		private const string SentenceFinalPunctuationParameterName = "SentenceFinalPunctuation";
 
 		private readonly string Err_LowerAfterSentenceFinal = Localizer.Str("SentenceFinalPunctCapitalizationCheck_1",
 			"Lower case letter after sentence-final punctuation");

@@ -14,8 +14,7 @@ namespace Paratext.Checks.Checks
 	/// </summary>
 	public class UncapitalizedStylesCheck : ScriptureCheckBase
 	{
-		/// <summary>The parameter holding the markers of the styles to capitalize.</summary>
-		public const string CapitalizedStylesParameterName = "CapitalizedStyles";
+		private const string CapitalizedStylesParameterName = "CapitalizedStyles";
 
 		private readonly string Err_LowerAtStyleStart = Localizer.Str("UncapitalizedStylesCheck_1", "Style starts with a lower case letter");
 
