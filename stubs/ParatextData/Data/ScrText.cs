@@ -76,7 +76,7 @@ namespace Paratext.Data
 		/// <summary>The USFM of the book, or of the chapter from its \c marker to the next.</summary>
 		public virtual string GetText(VerseRef vref, bool chapterOnly, bool includeAll)
 		{
-			string path = Path.Combine(Folder, Canon.BookNumberToId(vref.BookNum) + ".SFM");
+			string path = BookPath(vref.BookNum);
 			string text = File.Exists(path) ? File.ReadAllText(path) : "";
 			if (!chapterOnly)
 				return text;
@@ -85,6 +85,11 @@ namespace Paratext.Data
 				return "";
 			Match next = Regex.Match(text.Substring(start.Index + start.Length), @"\\c(?=\s)");
 			return next.Success ? text.Substring(start.Index, start.Length + next.Index) : text.Substring(start.Index);
+		}
+
+		internal string BookPath(int bookNum)
+		{
+			return Path.Combine(Folder, Canon.BookNumberToId(bookNum) + ".SFM");
 		}
 
 		/// <summary>The project that holds the whole book; here always this one.</summary>

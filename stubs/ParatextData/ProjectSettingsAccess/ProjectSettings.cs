@@ -85,7 +85,7 @@ namespace Paratext.Data.ProjectSettingsAccess
 				var books = new BookSet();
 				for (int bookNum = 1; Canon.IsCanonical(bookNum); bookNum++)
 				{
-					if (File.Exists(Path.Combine(scrText.Folder, Canon.BookNumberToId(bookNum) + ".SFM")))
+					if (File.Exists(scrText.BookPath(bookNum)))
 						books.Add(bookNum);
 				}
 				return books;
