@@ -24,7 +24,7 @@ namespace Tests
 		[InlineData(@"\c 1 \p \v 1 a \v 2 \v 3 c " + Chapter2, "", "GEN 1:2|#Empty verse")]
 		[InlineData(@"\c 1 \p \v 1 \v 2 \p \v 3 c " + Chapter2, "", "GEN 1:1|#Empty verses: 1:1-2")]
 		[InlineData(@"\c 1 \p \v 1 a \v 2 b \v 3 c \v 4 d " + Chapter2, "", "GEN 1:4|#Extra verse(s) at end of chapter")]
-		[InlineData(@"\c 1 \p \v 1 a \v 2 b \v 3 c " + Chapter2 + @" \c 3 \p \v 1 z", "", "GEN 3:1|#Extra chapter present OR project Versification is wrong")]
+		[InlineData(@"\c 1 \p \v 1 a \v 2 b \v 3 c " + Chapter2 + @" \c 3 \p \v 1 z \c 4 \p \v 1 w", "", "GEN 4:0|#Extra chapter present OR project Versification is wrong")]
 		[InlineData(@"\c 1 \p \v 1 a \v x2 b \v 3 c " + Chapter2, "", "GEN 1:1|#Invalid verse number: x2|x2")]
 		[InlineData(@"\c 1 \p \v 1 a \v 2 b \v 3 c \c \p \v 1 x", "", "GEN 0:0|#Chapter number blank")]
 		[InlineData(@"\c 1 \p \v 1 a \v 2 b \v 3 c \c 2b \p \v 1 x", "", "GEN 0:0|#Invalid chapter number: 2b")]

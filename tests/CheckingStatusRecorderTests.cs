@@ -57,9 +57,11 @@ namespace Tests
 		{
 			var project = new TestProject(Book);
 			var recorder = new CheckingStatusRecorder(project.ScrText);
-			var items = new List<VerseListItem> { Item(1001001), new VerseListItem("## Too many errors") };
+			var items = new List<VerseListItem> { Item(1001001) };
 			recorder.RecordOneCheck(items, 1, CheckType.Capitalization);
-			Assert.Contains(Status(project, "Capitalization", 2, 0), project.Read("CheckingStatus.ini"));
+			items.AddRange(new[] { Item(1001002), new VerseListItem("## Too many errors") });
+			recorder.RecordOneCheck(items, 1, CheckType.Capitalization);
+			Assert.Contains(Status(project, "Capitalization", 3, 0), project.Read("CheckingStatus.ini"));
 			File.Delete(Path.Combine(project.Folder, "CheckingStatus.ini"));
 			recorder.RecordOneCheck(items, 1, CheckType.Capitalization);
 			Assert.False(File.Exists(Path.Combine(project.Folder, "CheckingStatus.ini")));

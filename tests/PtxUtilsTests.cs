@@ -29,6 +29,7 @@ namespace Tests
 			string path = Path.Combine(TestProject.NewFolder(), "test.ini");
 			ini.Save(path);
 			Assert.Contains("p=a\\\\b\\r\\nc\\td", File.ReadAllText(path));
+			Assert.Equal((byte) '#', File.ReadAllBytes(path)[0]);
 			var loaded = new IniLines();
 			Assert.True(loaded.LoadIfChanged(path));
 			Assert.False(loaded.LoadIfChanged(path));
@@ -60,6 +61,10 @@ namespace Tests
 			Assert.DoesNotContain("first message", cut);
 			listener.Close();
 			Assert.Equal("", listener.LogData);
+
+			var inWorkingFolder = new LogTraceListener("LogTraceListenerTests.log", 400);
+			inWorkingFolder.Close();
+			File.Delete(inWorkingFolder.LogFilePath);
 		}
 
 		[Fact]
@@ -83,6 +88,7 @@ namespace Tests
 		[InlineData(new[] { 5, 1, 2, 3, 7, 8 }, 0, "1-3, 5, 7-8")]
 		[InlineData(new[] { 1, 3, 4, 6, 9 }, 2, "1, 3-4...")]
 		[InlineData(new[] { 4 }, 0, "4")]
+		[InlineData(new[] { 4, 3, 3 }, 0, "3-4")]
 		[InlineData(new int[0], 0, "")]
 		public void ListUtilsCreatesRangeStrings(int[] numbers, int max, string expected)
 		{
@@ -104,6 +110,7 @@ namespace Tests
 		[InlineData("1-2-3")]
 		[InlineData("3-")]
 		[InlineData("6-1")]
+		[InlineData("3-0")]
 		[InlineData("1a")]
 		public void ListUtilsRejectsBadIntegerLists(string text)
 		{
@@ -120,6 +127,8 @@ namespace Tests
 			Assert.True(new[] { 1, 2, 3 }.KeyedSetsEqual(new[] { 3, 2, 1 }));
 			Assert.False(new[] { 1, 2, 4 }.KeyedSetsEqual(new[] { 1, 2, 3 }));
 			Assert.False(new[] { 1 }.KeyedSetsEqual(new[] { 1, 1 }));
+			Assert.False(new[] { 1, 2, 2 }.KeyedSetsEqual(new[] { 1, 2, 3 }));
+			Assert.False(ListUtils.ListsContainSameValues(new List<int> { 1, 2, 3 }, new List<int> { 1, 1, 2 }));
 			Assert.True(new[] { "A" }.KeyedSetsEqual(new[] { "a" }, StringComparer.OrdinalIgnoreCase));
 			Assert.Throws<ArgumentNullException>(() => ((int[]) null).KeyedSetsEqual(new int[0]));
 
@@ -148,6 +157,7 @@ namespace Tests
 			Assert.Equal(1, MathUtils.CalcPercent(1, 1000));
 			Assert.Equal(0, MathUtils.CalcPercent(1, 0));
 			Assert.Equal(3, MathUtils.ShiftsForValue(5));
+			Assert.Equal(31, MathUtils.ShiftsForValue(int.MaxValue));
 			int a = 1, b = 2;
 			MathUtils.Swap(ref a, ref b);
 			Assert.Equal((2, 1), (a, b));

@@ -90,7 +90,7 @@ namespace Paratext.Checks
 			{
 				if (errorList.Count == stateInfo.Count)
 					return;
-				errorCount = errorList.Count;
+				errorCount = errorList.Count - stateInfo.Count;
 				stateInfo.Count = errorList.Count;
 				deniedErrorCount = 0;
 			}

@@ -71,7 +71,7 @@ namespace PtxUtils
 				// because it calls GetFileStreamForAtomicChange instead of a normal stream.
 				if (lines[lines.Count - 1].Trim().Length == 0)
 					lines.RemoveAt(lines.Count - 1);
-				System.IO.File.WriteAllLines(path, lines, Encoding.UTF8);
+				System.IO.File.WriteAllLines(path, lines, new UTF8Encoding(false));
 			}
 		}
 

@@ -30,7 +30,7 @@ namespace PtxUtils
 			{
 				if (startNum == -1)
 					startNum = num;
-				else if (preNum != -1 && num != preNum + 1)
+				else if (preNum != -1 && num != preNum + 1 && num != preNum)
 				{
 					if (startNum != preNum)
 						intsAsString.Append(numToStringFunc(startNum)).Append('-').Append(numToStringFunc(preNum));
@@ -63,7 +63,7 @@ namespace PtxUtils
 				return true;
 			if (list1 == null || list2 == null)
 				return false;
-			return list1.Count == list2.Count && list2.TrueForAll(i => list1.Contains(i));
+			return list1.Count == list2.Count && list2.TrueForAll(i => list1.Contains(i)) && list1.TrueForAll(i => list2.Contains(i));
 		}
 
 		public static void AddRange<T>(this List<T> tList, int index, IEnumerable<T> items)
@@ -100,9 +100,9 @@ namespace PtxUtils
 				return false;
 
 			if (comparer != null)
-				return first.All(i => second.Contains(i, comparer));
+				return first.All(i => second.Contains(i, comparer)) && second.All(i => first.Contains(i, comparer));
 
-			return first.All(second.Contains);
+			return first.All(second.Contains) && second.All(first.Contains);
 		}
 
 		/// <summary>
@@ -197,7 +197,7 @@ namespace PtxUtils
 						endCh = ch;
 				}
 				// Handle a chapter range
-				if (endCh != 0)
+				if (subparam.Length == 2)
 				{
 					// If we have been fed an invalid range, e.g. 6-1, throw.
 					if (endCh <= startCh)

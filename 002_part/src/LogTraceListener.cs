@@ -26,8 +26,8 @@ namespace PtxUtils
 			_logFilePath = logFilePath;
 
 			this.maxLen = maxLen;
-			if (!Directory.Exists(Path.GetDirectoryName(logFilePath)))
-				Directory.CreateDirectory(Path.GetDirectoryName(logFilePath));
+			if (!Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(logFilePath))))
+				Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(logFilePath)));
 
 			if (!OpenLogFile(logFilePath))
 			{

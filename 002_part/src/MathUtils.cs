@@ -30,7 +30,7 @@ namespace PtxUtils
 		public static int ShiftsForValue(int value)
 		{
 			int shifts;
-			for (shifts = 0; (1 << shifts) < value; ++shifts)
+			for (shifts = 0; (1L << shifts) < value; ++shifts)
 				{ }
 			return shifts;
 		}

@@ -413,7 +413,7 @@ namespace Paratext.Checks.Checks
 						prevVref.ChapterNum = textToken.VerseRef.ChapterNum;
 						prevVref.VerseNum = 0;
 					}
-					if (textToken.VerseRef.ChapterNum < textToken.VerseRef.LastChapter)
+					if (textToken.VerseRef.ChapterNum > textToken.VerseRef.LastChapter)
 					{
 						if (textToken.VerseRef.LastVerse == 0)
 						{
