@@ -253,7 +253,7 @@ namespace Paratext.Checks.Checks
 		}
 
 		UpdateMissingReferences(missingVerses);
-		RecordCollpasedVerseRefs(missingVerses, true);
+		RecordCollapsedVerseRefs(missingVerses, true);
 
 		return errorList;
 	}
@@ -438,7 +438,7 @@ namespace Paratext.Checks.Checks
 		}
 		if (!vref.IsDefault && !vref.IsExcluded)
 			verseRefsToCheck.Add(vref);
-		RecordCollpasedVerseRefs(verseRefsToCheck, false);
+		RecordCollapsedVerseRefs(verseRefsToCheck, false);
 		RecordExtraDataAfterChapter(outOfOrderTokens);
 		return refs;
 	}
@@ -636,7 +636,7 @@ namespace Paratext.Checks.Checks
 	/// </summary>
 	/// <param name="versesWithErrors"></param>
 	/// <param name="isMissingVerse"></param>
-	private void RecordCollpasedVerseRefs(List<VerseRef> versesWithErrors, bool isMissingVerse)
+	private void RecordCollapsedVerseRefs(List<VerseRef> versesWithErrors, bool isMissingVerse)
 	{
 		if (versesWithErrors.Count == 0)
 			return;

@@ -102,25 +102,25 @@ namespace Paratext.Checks.Checks
 		{
 			get
 			{
-				List<string> loclizedStrings = new List<string>();
+				List<string> localizedStrings = new List<string>();
 				if (!mixedCapitalizationCheck.SetupComplete)
-					loclizedStrings.Add(mixedCapitalizationCheck.LocalizedSetupCommand);
+					localizedStrings.Add(mixedCapitalizationCheck.LocalizedSetupCommand);
 				if (!sentenceCapitalizationCheck.SetupComplete)
-					loclizedStrings.Add(sentenceCapitalizationCheck.LocalizedSetupCommand);
-				loclizedStrings.Add(uncapitalizedStylesCheck.LocalizedSetupCommand);
+					localizedStrings.Add(sentenceCapitalizationCheck.LocalizedSetupCommand);
+				localizedStrings.Add(uncapitalizedStylesCheck.LocalizedSetupCommand);
 				var loc = NetLoc.Localizer.Str("CapitalizationCheck_1", " and ");
-				if (loclizedStrings.Count == 3)
+				if (localizedStrings.Count == 3)
 				{
-					return loclizedStrings [0] + ", " + loclizedStrings [1] + loc
-						   + loclizedStrings [2];
+					return localizedStrings [0] + ", " + localizedStrings [1] + loc
+						   + localizedStrings [2];
 				}
-				else if (loclizedStrings.Count == 2)
+				else if (localizedStrings.Count == 2)
 				{
-					return loclizedStrings [0] + loc + loclizedStrings [1];
+					return localizedStrings [0] + loc + localizedStrings [1];
 				}
 				else
 				{
-					return loclizedStrings [0];
+					return localizedStrings [0];
 				}
 			}
 		}
