@@ -31,9 +31,9 @@ namespace Paratext.Checks
 		protected int bookNum;
 		static bool failureAlreadyReported = false;
 
-		public ChecksDataSource(ScrText _ScriptureText)
+		public ChecksDataSource(ScrText scriptureText)
 		{
-			scrText = _ScriptureText;
+			scrText = scriptureText;
 			if (scrText.Settings.IsStudyBibleAdditions)
 				scrText = new MergedStudyBible(scrText);
 			SelectedPassageSet = new SelectedPassages(scrText.SettingsScrText.Settings.BooksPresentSet);

@@ -32,8 +32,8 @@ namespace PtxUtils
 
 		private void GetMatches(int aPosition, int bPosition)
 		{
-			var loop = false;
-			while (!loop)
+			var done = false;
+			while (!done)
 			{
 				if (aPosition >= 0 && bPosition < 0)
 				{
@@ -42,7 +42,7 @@ namespace PtxUtils
 				}
 				else if (aPosition < 0)
 				{
-					loop = true;
+					done = true;
 				}
 				else if (areEqual(listA[aPosition], listB[bPosition]))
 				{

@@ -188,10 +188,10 @@ namespace Paratext.Checks.Checks
 
 		VerseRef lastExpectedVerse = default(VerseRef);
 		int lastExpectedSegmentNum = -1;
-		int previousActualSegmentNum = -1;
-		int actualEnum = 0;
+		int previousActualIndex = -1;
+		int actualIndex = 0;
 		var prevActual = new VerseRef(_bookRef.BookNum, 1, 0, _bookRef.Versification);
-		var actual = verses[actualEnum];
+		var actual = verses[actualIndex];
 		while (true)
 		{
 			var expectedVerse = expected.Ref;
@@ -203,7 +203,7 @@ namespace Paratext.Checks.Checks
 			bool foundMissingVerse = false;
 			bool incrementActual = true;
 			bool foundUnexpectedVerse = true;
-			if (previousActualSegmentNum != actualEnum && !actual.HasSegmentsDefined && versesEncountered.Contains(actual.LongHashCode))
+			if (previousActualIndex != actualIndex && !actual.HasSegmentsDefined && versesEncountered.Contains(actual.LongHashCode))
 			{
 				RecordError(actual, Err_DuplicatedVerse, 0, "", MessageId.CV_VerseDuplicated);
 				foundUnexpectedVerse = false;
@@ -211,22 +211,22 @@ namespace Paratext.Checks.Checks
 			else if (!expectedVerse.Equals(actual))
 				foundUnexpectedVerse = HandleUnexpectedVerse(prevActual, actual, expected, missingVerses, out foundMissingVerse, out incrementActual);
 
-			previousActualSegmentNum = actualEnum;
+			previousActualIndex = actualIndex;
 
 			// if found an unexpected verse, handle appropriately and break from verse loop
 			if (incrementActual)
-				actualEnum++;
-			if (actualEnum >= verses.Count)
+				actualIndex++;
+			if (actualIndex >= verses.Count)
 			{
 				while (expected.NextVerse(default(VerseRef), true))
 					missingVerses.Add(expected.Ref.Clone());
 				break;
 			}
 
-			if (!expected.NextVerse(verses[actualEnum], foundUnexpectedVerse))
+			if (!expected.NextVerse(verses[actualIndex], foundUnexpectedVerse))
 			{
 				// couldn't find next actual verse in expected enumeration
-				HandleExtraVerses(verses[actualEnum], expected);
+				HandleExtraVerses(verses[actualIndex], expected);
 				break;
 			}
 
@@ -236,20 +236,20 @@ namespace Paratext.Checks.Checks
 			// a VerseRef can take two enumerations to be examined. Since we're probably the only
 			// users of VerseRefs that do this by design, we need to check for a certain condition
 			// and report it as an infinite loop
-			if (previousActualSegmentNum == actualEnum && expected.Ref.Equals(lastExpectedVerse) && lastExpectedSegmentNum == expected.SegmentNum)
+			if (previousActualIndex == actualIndex && expected.Ref.Equals(lastExpectedVerse) && lastExpectedSegmentNum == expected.SegmentNum)
 			{
 				Trace.TraceError("Previous reference: " + prevActual);
 				Trace.TraceError("Actual reference: " + actual);
-				Trace.TraceError("Next reference: " + verses[actualEnum]);
+				Trace.TraceError("Next reference: " + verses[actualIndex]);
 				Trace.TraceError("Expected reference: " + expected.Ref);
 				throw new Exception("Chapter-verse check is in infinite loop");
 			}
 
 			lastExpectedSegmentNum = expected.SegmentNum;
 			lastExpectedVerse = expected.Ref.Clone();
-			if (previousActualSegmentNum != actualEnum)
+			if (previousActualIndex != actualIndex)
 				versesEncountered.Add(actual.LongHashCode);
-			actual = verses[actualEnum];
+			actual = verses[actualIndex];
 		}
 
 		UpdateMissingReferences(missingVerses);
