@@ -366,9 +366,8 @@ namespace Paratext.Checks.Checks
 					prevToken = textToken;
 					continue;
 				}
-				var tempVref = textToken.VerseRef.Clone();
-				tempVref.Verse = tempVref.Verse.RemoveDirectionMarkers();
-				vref = tempVref;
+				vref = textToken.VerseRef.Clone();
+				vref.Verse = vref.Verse.RemoveDirectionMarkers();
 				if (VerseIsValid(vref.Verse))
 				{
 					prevVref = vref;
@@ -619,15 +618,8 @@ namespace Paratext.Checks.Checks
 	/// <param name="versesWithExtraText"></param>
 	private void RecordExtraDataAfterChapter(List<ParatextTextToken> versesWithExtraText)
 	{
-		string err = Err_VerseFollowingChapterNum;
 		foreach (var textToken in versesWithExtraText)
-		{
-			var vref = textToken.VerseRef;
-			var tokenText = textToken.Text;
-			var error = err + tokenText;
-			var offset = textToken.VerseOffset;
-			RecordError(vref, error, offset, tokenText, MessageId.CV_VerseExtraAfterChapter);
-		}
+			RecordError(textToken.VerseRef, Err_VerseFollowingChapterNum + textToken.Text, textToken.VerseOffset, textToken.Text, MessageId.CV_VerseExtraAfterChapter);
 	}
 
 	/// <summary>
